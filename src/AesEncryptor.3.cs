@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
+
+internal sealed class AesEncryptor
+{
+	/// <summary>
+	/// Decrypts data with Rijndael using the given key and IV; mode and padding come from Module
+	/// lookups, so their values are set outside this method.
+	/// </summary>
+	public static byte[] Decrypt(byte[] data, byte[] key, byte[] iv)
+	{
+		byte[] result = null;
+		RijndaelManaged rijndaelManaged = new RijndaelManaged();
+		rijndaelManaged.Mode = (CipherMode)Module.bs<int>(151359138u);
+		rijndaelManaged.Padding = (PaddingMode)Module.bx<int>(986841845u);
+		// Output is sized to the ciphertext length; padding is removed during decryption, so
+		// trailing bytes beyond the plaintext stay zero.
+		result = new byte[data.Length];
+		ICryptoTransform cryptoTransform = rijndaelManaged.CreateDecryptor(key, iv);
+		try
+		{
+			MemoryStream memoryStream = new MemoryStream(data);
+			try
+			{
+				CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, (CryptoStreamMode)Module.bs<int>(991015877u));
+				try
+				{
+					// A single Read call is made; its return count is ignored.
+					cryptoStream.Read(result, Module.cb<int>(4280973542u), result.Length);
+					cryptoStream.Close();
+					memoryStream.Close();
+				}
+				finally
+				{
+					if (cryptoStream != null)
+					{
+						((IDisposable)cryptoStream).Dispose();
+					}
+				}
+			}
+			finally
+			{
+				if (memoryStream != null)
+				{
+					((IDisposable)memoryStream).Dispose();
+				}
+			}
+		}
+		finally
+		{
+			if (cryptoTransform != null)
+			{
+				cryptoTransform.Dispose();
+			}
+		}
+		rijndaelManaged.Clear();
+		return result;
+	}
+
+	public static byte[] Compress(byte[] data)
+	{
+		MemoryStream memoryStream = new MemoryStream();
+		DeflateStream deflateStream = new DeflateStream(memoryStream, (CompressionMode)Module.bu<int>(2408696832u));
+		try
+		{
+			deflateStream.Write(data, Module.cb<int>(4280973542u), data.Length);
+		}
+		finally
+		{
+			if (deflateStream != null)
+			{
+				((IDisposable)deflateStream).Dispose();
+			}
+		}
+		// ToArray still works after the deflate stream has closed the memory stream, and disposing
+		// first flushes the final compressed block.
+		return memoryStream.ToArray();
+	}
+}

@@ -1,0 +1,34 @@
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+internal sealed class AesEncryptor
+{
+    /// <summary>
+    /// Decrypts data with a key derived from a passphrase.
+    /// </summary>
+    public static byte[] Decrypt(byte[] cipherBytes, string passPhrase, string saltValue, string initVector, int iterations = 12, int keySize = 256)
+    {
+        string hashAlgorithm = StringDecoder.GetCachedString181();
+
+        byte[] saltBytes = Encoding.UTF8.GetBytes(saltValue);
+        byte[] initVectorBytes = Encoding.UTF8.GetBytes(initVector);
+        byte[] keyBytes = new PasswordDeriveBytes(passPhrase, saltBytes, hashAlgorithm, iterations).GetBytes(keySize / 8);
+        byte[] plainBytes = new byte[cipherBytes.Length];
+
+        RijndaelManaged symmetricKey = new RijndaelManaged();
+        symmetricKey.Mode = CipherMode.CBC;
+
+        using (ICryptoTransform decryptor = symmetricKey.CreateDecryptor(keyBytes, initVectorBytes))
+        using (MemoryStream memoryStream = new MemoryStream(cipherBytes))
+        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
+        {
+            cryptoStream.Read(plainBytes, 0, plainBytes.Length);
+            memoryStream.Close();
+            cryptoStream.Close();
+        }
+
+        symmetricKey.Clear();
+        return plainBytes;
+    }
+}

@@ -1,0 +1,65 @@
+public partial class LoginWindow : MainWindow {
+    private sealed partial class NamedActionRequest
+    {
+        internal void ApplyText()
+        {
+            // The footer changes only if the sender that queued this text is still the expected
+            // one, so a stale request cannot overwrite a newer label.
+            if (Owner.IsSenderExpected(Data))
+            {
+                Owner.FooterText.Text = Label;
+            }
+        }
+    }
+
+    private sealed class ConfirmRequest
+    {
+        public string Message;
+        public string Caption;
+        public System.Windows.Forms.MessageBoxButtons Buttons;
+        public System.Windows.Forms.MessageBoxIcon Icon;
+
+        internal System.Windows.Forms.DialogResult Show2()
+        {
+            return System.Windows.Forms.MessageBox.Show(Message, Caption, Buttons, Icon);
+        }
+    }
+
+    private sealed class ItemsLoader
+    {
+        public LoginWindow Owner;
+        public string[] Values;
+        public bool UseDefault;
+
+        internal void Populate()
+        {
+            // The profile lookup reads the combo box text before Items.Clear runs, so it sees the
+            // entry typed or selected before the reload.
+            InstallInfo? info = Owner.authenticator.kr(Owner.AccountsComboBox.Text);
+            string folder = info.HasValue ? info.GetValueOrDefault().Folder : null;
+            Owner.AccountsComboBox.Items.Clear();
+            string[] values = Values;
+            for (int index = 0; index < values.Length; index++)
+            {
+                string value = values[index];
+                Owner.AccountsComboBox.Items.Add((object)value);
+            }
+            // UseDefault picks the looked-up profile's folder, which is null when the lookup finds
+            // nothing.
+            Owner.SelectProfile(UseDefault ? folder : UserSettings.GetInstance().Mode);
+            Owner.RefreshControls();
+        }
+    }
+
+    private sealed class DispatchContext
+    {
+        public LoginWindow Owner;
+        public object Value;
+
+        internal void Assign()
+        {
+            // Later footer updates compare their sender against this value.
+            Owner.expectedSender = Value;
+        }
+    }
+}
