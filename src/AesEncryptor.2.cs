@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 
 #nullable disable
 
-internal sealed class AesEncryptor
+internal sealed partial class AesEncryptor
 {
   public static byte[] Encrypt(byte[] data, byte[] key, byte[] iv)
   {

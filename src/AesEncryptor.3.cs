@@ -2,8 +2,9 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
+using System.Text;
 
-internal sealed class AesEncryptor
+internal sealed partial class AesEncryptor
 {
 	/// <summary>
 	/// Decrypts data with Rijndael using the given key and IV; mode and padding come from Module
@@ -77,5 +78,43 @@ internal sealed class AesEncryptor
 		// ToArray still works after the deflate stream has closed the memory stream, and disposing
 		// first flushes the final compressed block.
 		return memoryStream.ToArray();
+	}
+
+	/// <summary>
+	/// Lowercase hex of the file's hash, or null when the file does not exist.
+	/// </summary>
+	public static string ComputeFileHash(Priority priority, string path)
+	{
+		HashAlgorithm algorithm;
+		switch (priority)
+		{
+		case Priority.Md5:
+			algorithm = MD5.Create();
+			break;
+		case Priority.Sha1:
+			algorithm = SHA1.Create();
+			break;
+		case Priority.Sha256:
+			algorithm = SHA256.Create();
+			break;
+		default:
+			throw new HashException(priority.ToString());
+		}
+		using (algorithm)
+		{
+			if (!File.Exists(path))
+			{
+				return null;
+			}
+			using (FileStream stream = File.OpenRead(path))
+			{
+				StringBuilder hex = new StringBuilder();
+				foreach (byte value in algorithm.ComputeHash(stream))
+				{
+					hex.Append(value.ToString("x2"));
+				}
+				return hex.ToString();
+			}
+		}
 	}
 }

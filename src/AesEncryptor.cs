@@ -2,7 +2,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
-internal sealed class AesEncryptor
+internal sealed partial class AesEncryptor
 {
     /// <summary>
     /// Decrypts data with a key derived from a passphrase.

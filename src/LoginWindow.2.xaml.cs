@@ -105,7 +105,7 @@ public partial class LoginWindow : MainWindow, IComponentConnector
                 Owner.expectedSender = null;
                 if (!Owner.isConnecting)
                 {
-                    Owner.accessPolicy.jp();
+                    Owner.accessPolicy.Clear();
                 }
                 if (!Owner.isClosing)
                 {

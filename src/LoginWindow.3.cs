@@ -41,7 +41,7 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
 		request.IsIndeterminate = SupplyCodeInfo;
 		InvokeOnUiThread(new WF.MethodInvoker(request.ApplyState));
 	}
-	public void ScheduleAction(int row, object object1 = null)
+	public void WriteHeader(int row, object object1 = null)
 	{
 		ActionRequest request = new ActionRequest();
 		request.Owner = this;
@@ -49,7 +49,7 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
 		request.Progress = row;
 		InvokeOnUiThread(new WF.MethodInvoker(request.ApplyProgress));
 	}
-	public void ScheduleNamedAction(string content, object object1 = null)
+	public void WriteNowProgress(string content, object object1 = null)
 	{
 		NamedActionRequest request = new NamedActionRequest();
 		request.Owner = this;

@@ -68,7 +68,7 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
             // The remaining wait is clamped between two bounds; a negative remainder is raised to
             // the lower bound.
             int sleepTime = System.Math.Min(Module.ca<int>(3268417708u), System.Math.Max(Module.bs<int>(991015877u), (timeout - waited)));
-            if ((sleepTime <= Module.bv<int>(2673783850u)))
+            if ((sleepTime > Module.bv<int>(2673783850u)))
             {
                 System.Threading.Thread.Sleep(sleepTime);
             }

@@ -1,0 +1,60 @@
+// Stand-in for the program's hidden strings: each member returns a placeholder that names it
+// ("String204"), the same on every call. It holds no text of the program and decodes nothing.
+internal static class StringDecoder
+{
+    internal static string GetCachedString004() { return "String004"; }
+    internal static string GetCachedString011() { return "String011"; }
+    internal static string GetCachedString061() { return "String061"; }
+    internal static string GetCachedString062() { return "String062"; }
+    internal static string GetCachedString090() { return "String090"; }
+    internal static string GetCachedString091() { return "String091"; }
+    internal static string GetCachedString100() { return "String100"; }
+    internal static string GetCachedString110() { return "String110"; }
+    internal static string GetCachedString111() { return "String111"; }
+    internal static string GetCachedString121() { return "String121"; }
+    internal static string GetCachedString122() { return "String122"; }
+    internal static string GetCachedString123() { return "String123"; }
+    internal static string GetCachedString181() { return "String181"; }
+    internal static string GetCachedString189() { return "String189"; }
+    internal static string GetCachedString190() { return "String190"; }
+    internal static string GetCachedString201() { return "String201"; }
+    internal static string GetCachedString202() { return "String202"; }
+    internal static string GetCachedString203() { return "String203"; }
+    internal static string GetCachedString204() { return "String204"; }
+    internal static string GetCachedString205() { return "String205"; }
+    internal static string GetCachedString206() { return "String206"; }
+    internal static string GetCachedString207() { return "String207"; }
+    internal static string GetCachedString208() { return "String208"; }
+    internal static string GetCachedString209() { return "String209"; }
+    internal static string GetCachedString210() { return "String210"; }
+    internal static string GetCachedString211() { return "String211"; }
+    internal static string GetCachedString212() { return "String212"; }
+    internal static string GetCachedString213() { return "String213"; }
+    internal static string GetCachedString214() { return "String214"; }
+    internal static string GetCachedString215() { return "String215"; }
+    internal static string GetCachedString216() { return "String216"; }
+    internal static string GetCachedString217() { return "String217"; }
+    internal static string GetCachedString218() { return "String218"; }
+    internal static string GetCachedString219() { return "String219"; }
+    internal static string GetCachedString220() { return "String220"; }
+    internal static string GetCachedString221() { return "String221"; }
+    internal static string GetCachedString229() { return "String229"; }
+    internal static string GetCachedString230() { return "String230"; }
+    internal static string GetCachedString231() { return "String231"; }
+    internal static string GetCachedString232() { return "String232"; }
+    internal static string GetCachedString233() { return "String233"; }
+    internal static string GetCachedString234() { return "String234"; }
+    internal static string GetCachedString235() { return "String235"; }
+    internal static string GetCachedString236() { return "String236"; }
+    internal static string GetCachedString237() { return "String237"; }
+    internal static string GetCachedString238() { return "String238"; }
+    internal static string GetCachedString239() { return "String239"; }
+    internal static string GetCachedString240() { return "String240"; }
+    internal static string GetCachedString241() { return "String241"; }
+    internal static string GetCachedString242() { return "String242"; }
+    internal static string GetCachedString243() { return "String243"; }
+    internal static string GetCachedString244() { return "String244"; }
+    internal static string GetCachedString245() { return "String245"; }
+    internal static string GetCachedString246() { return "String246"; }
+    internal static string GetCachedString247() { return "String247"; }
+}
