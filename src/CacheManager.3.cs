@@ -73,7 +73,7 @@ internal sealed partial class CacheManager
 			download.State = download;
 			download.Scale = BytesToMegabytes;
 			download.Gate = new SemaphoreSlim(0);
-			download.Context = new ContextState { Owner = this, Entries = new List<DownloadEntry>() };
+			download.Context = new ContextState { Owner = this };
 			dialogService.RunWithSender(download.State);
 			Directory.CreateDirectory(Settings.DataFolder);
 			DownloadFile(Settings.ServerUrl + "profiles", GetCacheFilePath(), download.Gate, download.OnDownloadProgress, download.OnDownloadCompleted);
@@ -111,13 +111,13 @@ internal sealed partial class CacheManager
 			string token = SignIn(user, password);
 			string folder = Settings.DataFolder + info.Folder;
 			Dictionary<string, DownloadEntry> entries = ReadManifest(info, folder);
-			DownloadEntries(entries.Where(entry => AesEncryptor.ComputeFileHash(entry.Value.Server, entry.Key) != entry.Value.LocalPath).ToList());
-			foreach (KeyValuePair<string, DownloadEntry> entry in entries)
+			Func<KeyValuePair<string, DownloadEntry>, bool> isStale = entry => AesEncryptor.ComputeFileHash(entry.Value.Server, entry.Key) != entry.Value.LocalPath;
+			DownloadEntries(entries.Where(isStale).ToList());
+			// Every file is checked again once the downloads are done.
+			KeyValuePair<string, DownloadEntry> mismatch = entries.FirstOrDefault(isStale);
+			if (mismatch.Key != null)
 			{
-				if (AesEncryptor.ComputeFileHash(entry.Value.Server, entry.Key) != entry.Value.LocalPath)
-				{
-					throw new HashException(entry.Key);
-				}
+				throw new HashException(mismatch.Key);
 			}
 			if (flags != 0)
 			{
