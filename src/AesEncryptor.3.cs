@@ -16,8 +16,7 @@ internal sealed partial class AesEncryptor
 		RijndaelManaged rijndaelManaged = new RijndaelManaged();
 		rijndaelManaged.Mode = (CipherMode)Module.bs<int>(151359138u);
 		rijndaelManaged.Padding = (PaddingMode)Module.bx<int>(986841845u);
-		// Output is sized to the ciphertext length; padding is removed during decryption, so
-		// trailing bytes beyond the plaintext stay zero.
+		// Output is sized to the ciphertext length, then cut to the bytes read once padding is removed.
 		result = new byte[data.Length];
 		ICryptoTransform cryptoTransform = rijndaelManaged.CreateDecryptor(key, iv);
 		try
@@ -28,8 +27,12 @@ internal sealed partial class AesEncryptor
 				CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, (CryptoStreamMode)Module.bs<int>(991015877u));
 				try
 				{
-					// A single Read call is made; its return count is ignored.
-					cryptoStream.Read(result, Module.cb<int>(4280973542u), result.Length);
+					int count = Module.cb<int>(4280973542u), read;
+					while ((read = cryptoStream.Read(result, count, result.Length - count)) > 0)
+					{
+						count += read;
+					}
+					Array.Resize(ref result, count);
 					cryptoStream.Close();
 					memoryStream.Close();
 				}

@@ -23,7 +23,12 @@ internal sealed partial class AesEncryptor
         using (MemoryStream memoryStream = new MemoryStream(cipherBytes))
         using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
         {
-            cryptoStream.Read(plainBytes, 0, plainBytes.Length);
+            int count = 0, read;
+            while ((read = cryptoStream.Read(plainBytes, count, plainBytes.Length - count)) > 0)
+            {
+                count += read;
+            }
+            System.Array.Resize(ref plainBytes, count);
             memoryStream.Close();
             cryptoStream.Close();
         }

@@ -250,8 +250,7 @@ internal sealed partial class CacheManager
 		dialogService.ResetForm();
 		process.WaitForExit();
 		isEnabled = false;
-		// Stops the watcher.
-		cache.Start();
+		cache.Stop();
 		if (UserSettings.GetInstance().Hidden)
 		{
 			dialogService.RefreshStatus();

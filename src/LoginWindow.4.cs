@@ -59,8 +59,7 @@ public partial class LoginWindow : MainWindow, IDialogService
         if (settings.Password != null)
         {
             KeySchedule keys = new KeySchedule();
-            // Decrypt leaves zero bytes past the password.
-            PasswordInput.Password = Encoding.UTF8.GetString(AesEncryptor.Decrypt(Convert.FromBase64String(settings.Password), keys.KeyBytes, keys.IvBytes)).TrimEnd('\0');
+            PasswordInput.Password = Encoding.UTF8.GetString(AesEncryptor.Decrypt(Convert.FromBase64String(settings.Password), keys.KeyBytes, keys.IvBytes));
             RememberMeCheck.IsChecked = true;
         }
         authenticator = new CacheManager(this);

@@ -47,7 +47,7 @@ internal class PageCache2
 		watcher.EnableRaisingEvents = true;
 	}
 
-	public void Start()
+	public void Stop()
 	{
 		watcher.EnableRaisingEvents = false;
 	}
@@ -67,7 +67,7 @@ internal class PageCache2
 
 	private void OnError(object sender, ErrorEventArgs e)
 	{
-		failed = false;
+		failed = true;
 		PageChangedHandler handler = PageChanged;
 		handler?.Invoke(this);
 	}
@@ -81,7 +81,7 @@ internal class PageCache2
 			DownloadEntry entry = entries[path];
 			// Raises only when the computed hash differs from the stored value and the file still
 			// exists, so a deleted file or the old name in a rename never raises.
-			if (entry.LocalPath != AesEncryptor.ComputeFileHash(entry.Server, path) && File.Exists(path))
+			if (File.Exists(path) && entry.LocalPath != AesEncryptor.ComputeFileHash(entry.Server, path))
 			{
 				failed = true;
 				PageChangedHandler handler = PageChanged;

@@ -25,7 +25,7 @@ public class HelperTests
         byte[] cipher = AesEncryptor.Encrypt(data, keys.KeyBytes, keys.IvBytes);
         Assert.NotEqual(data, cipher.Take(data.Length));
         byte[] plain = AesEncryptor.Decrypt(cipher, keys.KeyBytes, keys.IvBytes);
-        Assert.Equal("secret password", Encoding.UTF8.GetString(plain).TrimEnd('\0'));
+        Assert.Equal(data, plain);
     }
 
     [Fact]
