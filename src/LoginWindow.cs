@@ -1,103 +1,160 @@
 using System;
 using System.Linq;
+using System.Text;
 using System.Threading;
-using System.Windows.Interop;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
+using System.Windows.Documents;
 using System.Windows.Markup;
+using System.Windows.Media.Animation;
 
-public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentConnector
+public partial class LoginWindow : MainWindow, IDialogService
 {
+    private StackPanel MainPanel;
+    private TextBlock StatusText;
+    private TextBox UserNameBox;
+    private PasswordBox PasswordInput;
+    private Hyperlink ForgotPasswordLink;
+    private TextBlock ErrorText;
+    private CheckBox RememberMeCheck;
+    private ComboBox AccountsComboBox;
+    private Grid LoginGrid;
+    private Button ConnectButton;
+    private Button CancelButton;
+    private StackPanel OptionsPanel;
+    private CheckBox ShowPasswordCheck;
+    private CheckBox AutoLoginCheck;
+    private Button ConnectButton2;
+    private Button HelpButton;
+    private Hyperlink HelpLink;
+    private Grid ProgressGrid;
+    private Label ErrorLabel;
+    private ProgressBar LoadingBar;
+    private TextBlock FooterText;
+
+    private CacheManager authenticator;
+    // Whether each profile's folder exists, until work ends.
+    private BoolCache accessPolicy = new BoolCache();
+    // Only progress from this sender is shown.
+    private object expectedSender;
+    private bool isBusy;
+    private bool isClosing;
+    private bool isConnecting;
+    private bool bypassConfirm;
+    private bool isComponentLoaded;
+    private int elapsedMilliseconds;
+    private DateTime lastAttemptTime;
+    private DoubleAnimation fadeAnimation;
+    private bool? DebugMode;
+
+    public LoginWindow()
+    {
+        InitializeComponent();
+        InitializeAnimation();
+        Closing += OnWindowClosing;
+        UserSettings settings = UserSettings.GetInstance();
+        // A shortcut made for a profile starts the launcher with it selected.
+        settings.Mode = ArgumentParser.GetArgumentValue(StartupInstaller.ProfileArgument) ?? settings.Mode;
+        UserNameBox.Text = settings.UserName;
+        if (settings.Password != null)
+        {
+            KeySchedule keys = new KeySchedule();
+            PasswordInput.Password = Encoding.UTF8.GetString(AesEncryptor.Decrypt(Convert.FromBase64String(settings.Password), keys.KeyBytes, keys.IvBytes));
+            RememberMeCheck.IsChecked = true;
+        }
+        authenticator = new CacheManager(this);
+        RefreshControls();
+        ThreadPool.QueueUserWorkItem(authenticator.LoadProfiles);
+    }
+
+    void IComponentConnector.Connect(int connectionId, object target)
+    {
+        // The tree is built in code, so there is nothing to connect.
+    }
+
+    private void LoginButton_Click(object sender, RoutedEventArgs e)
+    {
+        string message = ValidateInput();
+        ErrorText.Text = message;
+        if (message != null)
+        {
+            return;
+        }
+        ThreadPool.QueueUserWorkItem(DispatchLogin, new LoginRequest(UserNameBox.Text, PasswordInput.Password, authenticator.FindEntry(AccountsComboBox.Text), GetOptionFlags()));
+    }
+
+    private void OpenSettingsDialog(object sender, RoutedEventArgs e)
+    {
+        CleanupWindow dialog = new CleanupWindow(this, UserSettings.GetInstance());
+        dialog.Owner = this;
+        dialog.ShowDialog();
+    }
+
+    internal void ApplySettings(int level, bool verbose, bool locked, bool hidden)
+    {
+        UserSettings settings = UserSettings.GetInstance();
+        settings.Level = level;
+        settings.Verbose = verbose;
+        settings.Locked = locked;
+        settings.Hidden = hidden;
+        settings.Save();
+    }
 
     /// <summary>
-    /// Returns null when the input passes, otherwise the message to show for the first check that
-    /// fails.
+    /// Stores the form; the password only while it is to be remembered.
     /// </summary>
-    string ValidateInput()
+    private void CollectForm()
     {
-        // The trimmed name is written back to the box, so the later checks and the sign-in use the
-        // same value the user now sees.
-        UserNameBox.Text = UserNameBox.Text.Trim();
-        if ((UserNameBox.Text.Length == 0))
+        UserSettings settings = UserSettings.GetInstance();
+        settings.UserName = UserNameBox.Text;
+        InstallInfo? info = authenticator.kr(AccountsComboBox.Text);
+        if (info.HasValue)
         {
-            return StringDecoder.GetCachedString202();
+            settings.Mode = info.Value.Folder;
         }
-        if ((PasswordInput.Password.Length == 0))
+        settings.Password = null;
+        if (RememberMeCheck.IsChecked == true)
         {
-            return StringDecoder.GetCachedString202();
+            KeySchedule keys = new KeySchedule();
+            settings.Password = Convert.ToBase64String(AesEncryptor.Encrypt(Encoding.UTF8.GetBytes(PasswordInput.Password), keys.KeyBytes, keys.IvBytes));
         }
-        if ((UserNameBox.Text.IndexOf(((char)(Module.bw<int>(15762626u)))) != Module.br<int>(3656683556u)))
-        {
-            return StringDecoder.GetCachedString203();
-        }
-        if (!System.Text.RegularExpressions.Regex.IsMatch(UserNameBox.Text, StringDecoder.GetCachedString204()))
-        {
-            return StringDecoder.GetCachedString205();
-        }
-        return null;
+        settings.Save();
     }
 
-    void DispatchLogin(object state)
+    private void SelectProfile(string folder)
     {
-        // Throws InvalidCastException if the worker is given any state other than a LoginRequest.
-        LoginRequest request = ((LoginRequest)(state));
-        authenticator.RunDispatch(request.Key, request.Value, request.Source, request.Target);
-        // Throttling runs after the request on the worker thread, so the wait never blocks the
-        // window.
-        ThrottleAttempts();
+        InstallInfo info = authenticator.kz().FirstOrDefault(entry => entry.Folder == folder && AccountsComboBox.Items.Contains(entry.Name));
+        AccountsComboBox.SelectedItem = info.Name;
     }
 
-    void ThrottleAttempts()
+    /// <summary>
+    /// Sign-in and shortcuts need a selected profile; opening its folder needs the folder too.
+    /// </summary>
+    private void RefreshControls()
     {
-        if ((elapsedMilliseconds > Module.bu<int>(3445972705u)))
-        {
-            int timeout;
-            if ((elapsedMilliseconds > Module.br<int>(2801290247u)))
-            {
-                timeout = Module.bx<int>(3111309299u);
-            }
-            else
-            {
-                timeout = Module.cb<int>(2633813588u);
-            }
-            System.DateTime now = System.DateTime.Now;
-            System.TimeSpan span;
-            span = System.TimeSpan.FromTicks((now.Ticks - lastAttemptTime.Ticks));
-            int waited = ((int)(span.TotalMilliseconds));
-            // The remaining wait is clamped between two bounds; a negative remainder is raised to
-            // the lower bound.
-            int sleepTime = System.Math.Min(Module.ca<int>(3268417708u), System.Math.Max(Module.bs<int>(991015877u), (timeout - waited)));
-            if ((sleepTime > Module.bv<int>(2673783850u)))
-            {
-                System.Threading.Thread.Sleep(sleepTime);
-            }
-        }
-        // Stamped after any sleep, so the next gap is measured from the end of this attempt.
-        lastAttemptTime = System.DateTime.Now;
-        // The count grows on every attempt, so later attempts pass the thresholds above and wait
-        // longer.
-        elapsedMilliseconds += Module.br<int>(3515885387u);
+        InstallInfo? info = authenticator.kr(AccountsComboBox.SelectedItem as string);
+        ConnectButton2.IsEnabled = info.HasValue;
+        CancelButton.IsEnabled = info.HasValue;
+        ConnectButton.IsEnabled = info.HasValue && accessPolicy.GetOrCompute(info.Value);
     }
 
-    OptionFlags GetOptionFlags()
+    private void ResetView()
     {
-        // While the options are hidden, a fixed value is returned and the boxes are ignored.
-        if ((OptionsPanel.Visibility != System.Windows.Visibility.Visible))
-        {
-            return ((OptionFlags)(Module.bx<int>(3432850668u)));
-        }
-        OptionFlags flags = ((OptionFlags)(Module.bs<int>(991015877u)));
-        // IsChecked is a nullable bool, so an undetermined box never equals either value and adds
-        // no flag.
-        if ((ShowPasswordCheck.IsChecked == (Module.bt<int>(590717188u) != 0)))
-        {
-            flags = ((OptionFlags)(((int)(flags)) | Module.cb<int>(329452183u)));
-        }
-        if ((AutoLoginCheck.IsChecked == (Module.ca<int>(4281093034u) != 0)))
-        {
-            flags = ((OptionFlags)(((int)(flags)) | Module.cb<int>(2638089142u)));
-        }
-        return flags;
+        Show();
+    }
+
+    private void OnUserNameChanged(object sender, TextChangedEventArgs e)
+    {
+        ErrorText.Text = null;
+    }
+
+    private void OnPasswordChanged(object sender, RoutedEventArgs e)
+    {
+        ErrorText.Text = null;
+    }
+
+    private void OnProfileSelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        RefreshControls();
     }
 }

@@ -85,7 +85,7 @@ public class HelperTests
         string folder = NewDataFolder();
         string tracked = folder + "game.jar";
         File.WriteAllText(tracked, "original");
-        PageCache2 cache = new PageCache2();
+        PageCache cache = new PageCache();
         ManualResetEvent raised = new ManualResetEvent(false);
         cache.PageChanged += sender => raised.Set();
         cache.Configure(folder, new System.Collections.Generic.Dictionary<string, DownloadEntry>

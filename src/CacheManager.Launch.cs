@@ -233,7 +233,7 @@ internal sealed partial class CacheManager
 		ProcessStartInfo startInfo = new ProcessStartInfo(Settings.JavaPath, string.Format("-Xmx{0}M -jar game.jar {1} {2}", UserSettings.GetInstance().Level * 1024, user, token));
 		startInfo.WorkingDirectory = folder;
 		startInfo.UseShellExecute = false;
-		PageCache2 cache = new PageCache2();
+		PageCache cache = new PageCache();
 		cache.PageChanged += sender =>
 		{
 			if (cache.HasFailed() && isEnabled)

@@ -3,7 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using Microsoft.CSharp;
 using Microsoft.VisualBasic;
-internal class PageCache2
+internal class PageCache
 {
 	public delegate void PageChangedHandler(object sender);
 
@@ -17,7 +17,7 @@ internal class PageCache2
 
 	public event PageChangedHandler PageChanged;
 
-	public PageCache2()
+	public PageCache()
 	{
 		watcher = new FileSystemWatcher();
 		watcher.Changed += OnChanged;
