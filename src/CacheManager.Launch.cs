@@ -17,7 +17,7 @@ internal sealed partial class CacheManager
 	private IDialogService dialogService;
 
 	// True while the game runs; the tamper guard ends it only then.
-	private bool isEnabled;
+	private bool isGameRunning;
 
 	private Process process;
 
@@ -38,12 +38,12 @@ internal sealed partial class CacheManager
 		return Settings.DataFolder + "profiles";
 	}
 
-	public InstallInfo[] kz()
+	public InstallInfo[] GetProfiles()
 	{
 		return profiles;
 	}
 
-	public InstallInfo? kr(string name)
+	public InstallInfo? FindProfile(string name)
 	{
 		foreach (InstallInfo info in profiles)
 		{
@@ -57,7 +57,7 @@ internal sealed partial class CacheManager
 
 	public InstallInfo FindEntry(string name)
 	{
-		return kr(name).GetValueOrDefault();
+		return FindProfile(name).GetValueOrDefault();
 	}
 
 	/// <summary>
@@ -66,7 +66,7 @@ internal sealed partial class CacheManager
 	/// </summary>
 	public void LoadProfiles(object state)
 	{
-		dialogService.ShowMessageDelayed(StringDecoder.GetCachedString004(), 100);
+		dialogService.ShowMessageWithMaximum(StringDecoder.GetCachedString004(), 100);
 		try
 		{
 			DownloadState download = new DownloadState();
@@ -74,7 +74,7 @@ internal sealed partial class CacheManager
 			download.Scale = BytesToMegabytes;
 			download.Gate = new SemaphoreSlim(0);
 			download.Context = new ContextState { Owner = this };
-			dialogService.RunWithSender(download.State);
+			dialogService.SetProgressSender(download.State);
 			Directory.CreateDirectory(Settings.DataFolder);
 			DownloadFile(Settings.ServerUrl + "profiles", GetCacheFilePath(), download.Gate, download.OnDownloadProgress, download.OnDownloadCompleted);
 			List<InstallInfo> list = new List<InstallInfo>();
@@ -85,7 +85,7 @@ internal sealed partial class CacheManager
 				list.Add(new InstallInfo { Id = int.Parse(parts[0]), Name = parts[1], Folder = parts[2] + Path.DirectorySeparatorChar, IsEnabled = bool.Parse(parts[3]), IsRequired = bool.Parse(parts[4]) });
 			}
 			profiles = list.ToArray();
-			dialogService.RunWithArguments(profiles.Where(info => info.IsEnabled).Select(info => info.Name).ToArray(), false);
+			dialogService.ShowProfiles(profiles.Where(info => info.IsEnabled).Select(info => info.Name).ToArray(), false);
 		}
 		catch (Exception exception)
 		{
@@ -102,7 +102,7 @@ internal sealed partial class CacheManager
 	/// game until it exits. Runs on a worker thread; any failure is reported and the window goes
 	/// idle again.
 	/// </summary>
-	public void RunDispatch(string user, string password, InstallInfo info, OptionFlags flags)
+	public void SignInAndPlay(string user, string password, InstallInfo info, OptionFlags flags)
 	{
 		dialogService.ShowMessage(StringDecoder.GetCachedString004());
 		try
@@ -111,7 +111,7 @@ internal sealed partial class CacheManager
 			string token = SignIn(user, password);
 			string folder = Settings.DataFolder + info.Folder;
 			Dictionary<string, DownloadEntry> entries = ReadManifest(info, folder);
-			Func<KeyValuePair<string, DownloadEntry>, bool> isStale = entry => AesEncryptor.ComputeFileHash(entry.Value.Server, entry.Key) != entry.Value.LocalPath;
+			Func<KeyValuePair<string, DownloadEntry>, bool> isStale = entry => AesEncryptor.ComputeFileHash(entry.Value.HashType, entry.Key) != entry.Value.Hash;
 			DownloadEntries(entries.Where(isStale).ToList());
 			// Every file is checked again once the downloads are done.
 			KeyValuePair<string, DownloadEntry> mismatch = entries.FirstOrDefault(isStale);
@@ -191,8 +191,8 @@ internal sealed partial class CacheManager
 			progress = bytes.OnByteProgress;
 			maximum = 100;
 		}
-		dialogService.RunWithSender(batch.Tag);
-		dialogService.ShowMessageDelayed(StringDecoder.GetCachedString004(), maximum);
+		dialogService.SetProgressSender(batch.Tag);
+		dialogService.ShowMessageWithMaximum(StringDecoder.GetCachedString004(), maximum);
 		for (int index = 0; index < pending.Count; index++)
 		{
 			batch.FileIndex = index;
@@ -236,7 +236,7 @@ internal sealed partial class CacheManager
 		PageCache cache = new PageCache();
 		cache.PageChanged += sender =>
 		{
-			if (cache.HasFailed() && isEnabled)
+			if (cache.HasFailed() && isGameRunning)
 			{
 				ThreadPool.QueueUserWorkItem(TerminateProcess);
 			}
@@ -244,20 +244,20 @@ internal sealed partial class CacheManager
 		lock (this)
 		{
 			process = Process.Start(startInfo);
-			isEnabled = true;
+			isGameRunning = true;
 		}
 		cache.Configure(folder, entries);
-		dialogService.ResetForm();
+		dialogService.RequestHide();
 		process.WaitForExit();
-		isEnabled = false;
+		isGameRunning = false;
 		cache.Stop();
 		if (UserSettings.GetInstance().Hidden)
 		{
-			dialogService.RefreshStatus();
+			dialogService.RequestClose();
 		}
 		else
 		{
-			dialogService.InvokeUiUpdate();
+			dialogService.RequestShow();
 		}
 	}
 }

@@ -53,8 +53,8 @@ internal sealed partial class CacheManager
         public ContextState Context;
         public void OnDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
         {
-            this.Context.Owner.dialogService.WriteHeader(e.ProgressPercentage, this.State);
-            this.Context.Owner.dialogService.WriteNowProgress(string.Format(StringDecoder.GetCachedString189(), e.BytesReceived * this.Scale, e.TotalBytesToReceive * this.Scale), this.State);
+            this.Context.Owner.dialogService.ShowProgress(e.ProgressPercentage, this.State);
+            this.Context.Owner.dialogService.ShowProgressText(string.Format(StringDecoder.GetCachedString189(), e.BytesReceived * this.Scale, e.TotalBytesToReceive * this.Scale), this.State);
         }
         public void OnDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
@@ -75,9 +75,9 @@ internal sealed partial class CacheManager
         {
             // Header counts 100 per finished file plus the current file's percent, so the third
             // file at 40% gives 240.
-            this.Context.Owner.dialogService.WriteHeader(this.FileIndex * 100 + e.ProgressPercentage, this.Tag);
+            this.Context.Owner.dialogService.ShowProgress(this.FileIndex * 100 + e.ProgressPercentage, this.Tag);
             // Capped at the entry count so the shown file number never passes the total.
-            this.Context.Owner.dialogService.WriteNowProgress(string.Format(StringDecoder.GetCachedString190(), Math.Min(this.FileIndex + 1, this.Context.Entries.Count), this.Context.Entries.Count), this.Tag);
+            this.Context.Owner.dialogService.ShowProgressText(string.Format(StringDecoder.GetCachedString190(), Math.Min(this.FileIndex + 1, this.Context.Entries.Count), this.Context.Entries.Count), this.Tag);
         }
         public void OnBatchCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
@@ -93,10 +93,10 @@ internal sealed partial class CacheManager
             // The sum is capped at TotalBytes, so the label never shows more received than the
             // batch total, even if a file reports more bytes than expected.
             long num = Math.Min(this.Parent.BaseOffset + e.BytesReceived, this.Parent.TotalBytes);
-            this.Parent.Context.Owner.dialogService.WriteNowProgress(string.Format(StringDecoder.GetCachedString189(), num * this.Scale, this.Parent.TotalBytes * this.Scale), this.Parent.Tag);
+            this.Parent.Context.Owner.dialogService.ShowProgressText(string.Format(StringDecoder.GetCachedString189(), num * this.Scale, this.Parent.TotalBytes * this.Scale), this.Parent.Tag);
             // Percent of the whole batch, e.g. 300 of 1200 bytes gives 25. A TotalBytes of zero
             // makes the division yield NaN or infinity before rounding and casting.
-            this.Parent.Context.Owner.dialogService.WriteHeader((int)Math.Round((double)num / (double)this.Parent.TotalBytes * 100.0), this.Parent.Tag);
+            this.Parent.Context.Owner.dialogService.ShowProgress((int)Math.Round((double)num / (double)this.Parent.TotalBytes * 100.0), this.Parent.Tag);
         }
     }
 }

@@ -59,7 +59,7 @@ internal sealed partial class CacheManager
 
 	private void TerminateProcess(object state)
 	{
-		isEnabled = Module.bs<int>(991015877u) != 0;
+		isGameRunning = Module.bs<int>(991015877u) != 0;
 		// Any failure to kill, such as the process having already exited, is swallowed so the
 		// warning and exit still run.
 		try
@@ -81,7 +81,7 @@ internal sealed partial class CacheManager
 
 	private void LogMessage(string message)
 	{
-		dialogService.ShowPageMessage(message);
+		dialogService.ShowStatus(message);
 	}
 
 	public void ReportError(Exception exception, string context = null)

@@ -33,14 +33,14 @@ public partial class CleanupWindow : MainWindow
         // Saved levels are in 1024 MB units, so level 3 gives 3072. The value is clamped so a
         // level saved on a larger machine still fits.
         MemorySlider.Value = Math.Min(MemorySlider.Maximum, settings.Level * MegabytesPerLevel);
-        RecycleCheckBox.IsChecked = settings.Verbose;
-        CacheCheckBox.IsChecked = settings.Locked;
-        LogCheckBox.IsChecked = settings.Hidden;
+        VerboseCheckBox.IsChecked = settings.Verbose;
+        LockedCheckBox.IsChecked = settings.Locked;
+        HiddenCheckBox.IsChecked = settings.Hidden;
         UpdateMemoryStatus();
         // Setting the slider and check boxes above raises their change events, but `initialized`
         // is still false, so `MarkChanged` ignores them. The button stays disabled until the user
         // edits something.
-        StartButton.IsEnabled = false;
+        ApplyButton.IsEnabled = false;
         VersionLabel.Content = string.Format(StringDecoder.GetCachedString229(), WinForms.Application.ProductVersion, CopyrightYear, Settings.Is64Bit ? StringDecoder.GetCachedString062() : StringDecoder.GetCachedString061());
         if (!PlatformProbe.IsLegacyPlatform())
         {
@@ -56,18 +56,18 @@ public partial class CleanupWindow : MainWindow
         return Math.Min(MaximumMemory, totalMemory);
     }
 
-    public void StartCleanup()
+    public void SaveSettings()
     {
         // Integer division truncates to whole levels. For example, 3500 MB saves as level 3, and
         // anything under 1024 MB saves as level 0.
-        loginWindow.ApplySettings((int)(MemorySlider.Value / (double)MegabytesPerLevel), RecycleCheckBox.IsChecked.Value, CacheCheckBox.IsChecked.Value, LogCheckBox.IsChecked.Value);
+        loginWindow.ApplySettings((int)(MemorySlider.Value / (double)MegabytesPerLevel), VerboseCheckBox.IsChecked.Value, LockedCheckBox.IsChecked.Value, HiddenCheckBox.IsChecked.Value);
     }
 
     private void MarkChanged()
     {
         if (initialized)
         {
-            StartButton.IsEnabled = true;
+            ApplyButton.IsEnabled = true;
         }
     }
 
@@ -125,17 +125,17 @@ public partial class CleanupWindow : MainWindow
         UpdateMemoryStatus();
     }
 
-    private void OnApplyClick(object sender, RoutedEventArgs e)
+    private void OnOkClick(object sender, RoutedEventArgs e)
     {
-        StartCleanup();
+        SaveSettings();
         Close();
     }
 
-    private void OnStartClick(object sender, RoutedEventArgs e)
+    private void OnApplyClick(object sender, RoutedEventArgs e)
     {
-        StartCleanup();
+        SaveSettings();
         // The dialog stays open after saving. The button is enabled again by the next change.
-        StartButton.IsEnabled = false;
+        ApplyButton.IsEnabled = false;
     }
 
     private void OnCancelClick(object sender, RoutedEventArgs e)
@@ -143,7 +143,7 @@ public partial class CleanupWindow : MainWindow
         Close();
     }
 
-    private void OnCleanClick(object sender, RoutedEventArgs e)
+    private void OnShortcutsClick(object sender, RoutedEventArgs e)
     {
         if (WinForms.MessageBox.Show(StringDecoder.GetCachedString235(), StringDecoder.GetCachedString236(), WinForms.MessageBoxButtons.YesNo, WinForms.MessageBoxIcon.Question) != WinForms.DialogResult.Yes)
         {
@@ -156,7 +156,7 @@ public partial class CleanupWindow : MainWindow
             StartupInstaller.InstallShortcut();
             StartupInstaller.CreateShortcuts(flags, StartupInstaller.CreateDefaultInfo());
             StringBuilder summary = new StringBuilder();
-            InstallInfo[] infos = loginWindow.GetViewModel().kz();
+            InstallInfo[] infos = loginWindow.GetAuthenticator().GetProfiles();
             for (int i = 0; i < infos.Length; i++)
             {
                 InstallInfo info = infos[i];
@@ -165,8 +165,8 @@ public partial class CleanupWindow : MainWindow
                 {
                     continue;
                 }
-                // Required installs only get a shortcut when `RecycleCheckBox` is checked.
-                if (info.IsRequired && RecycleCheckBox.IsChecked != true)
+                // Required installs only get a shortcut when `VerboseCheckBox` is checked.
+                if (info.IsRequired && VerboseCheckBox.IsChecked != true)
                 {
                     continue;
                 }

@@ -5,25 +5,25 @@ using System.Windows.Forms;
 /// </summary>
 internal interface IDialogService
 {
-	void ShowPageMessage(string content);
+	void ShowStatus(string content);
 
 	void ShowMessage(string content);
 
-	void ShowMessageDelayed(string content, int row);
+	void ShowMessageWithMaximum(string content, int maximum);
 
-	void WriteHeader(int row, object object1 = null);
+	void ShowProgress(int progress, object sender = null);
 
-	void WriteNowProgress(string content, object object1 = null);
+	void ShowProgressText(string text, object sender = null);
 
 	DialogResult ShowConfirmation(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon);
 
-	void RunWithArguments(string[] args, bool useDefault);
+	void ShowProfiles(string[] names, bool useDefault);
 
-	void RunWithSender(object sender);
+	void SetProgressSender(object sender);
 
-	void ResetForm();
+	void RequestHide();
 
-	void RefreshStatus();
+	void RequestClose();
 
-	void InvokeUiUpdate();
+	void RequestShow();
 }

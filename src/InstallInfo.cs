@@ -22,20 +22,20 @@ internal struct InstallInfo
 struct DownloadEntry
 {
     public string Url { get; private set; }
-    public string LocalPath { get; private set; }
-    public Priority Server { get; private set; }
+    public string Hash { get; private set; }
+    public Priority HashType { get; private set; }
     public long Size { get; private set; }
 
-    public DownloadEntry(string url, string localPath, Priority server, long size)
+    public DownloadEntry(string url, string hash, Priority hashType, long size)
     {
         Url = url;
-        LocalPath = localPath;
-        Server = server;
+        Hash = hash;
+        HashType = hashType;
         Size = size;
     }
     /// <summary>
     /// Size defaults to zero when the caller does not know it.
     /// </summary>
-    public DownloadEntry(string url, string localPath, Priority server) : this(url, localPath, server, 0L)
+    public DownloadEntry(string url, string hash, Priority hashType) : this(url, hash, hashType, 0L)
     { }
 }

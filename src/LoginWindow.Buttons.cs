@@ -18,33 +18,33 @@ public partial class LoginWindow : MainWindow {
     }
     CollectForm();
   }
-  private void OnSubmitClicked(object sender, RoutedEventArgs e) {
+  private void OnShortcutClicked(object sender, RoutedEventArgs e) {
     // Any answer other than Yes leaves before anything is installed.
-    if(System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString206() + AccountsComboBox.Text + StringDecoder.GetCachedString207(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes) {
+    if(System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString206() + ProfileComboBox.Text + StringDecoder.GetCachedString207(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.Yes) {
       return;
     }
     try {
       // The launcher shortcut is set up before the entry's shortcuts. If either call throws, the
       // error box below shows. A false result from CreateShortcuts shows a warning instead.
       StartupInstaller.InstallShortcut();
-      if(StartupInstaller.CreateShortcuts(OptionFlags.Desktop, StartupInstaller.CreateTargetInfo(authenticator.FindEntry(AccountsComboBox.Text)))) {
-        System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString209() + AccountsComboBox.Text + StringDecoder.GetCachedString210(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+      if(StartupInstaller.CreateShortcuts(OptionFlags.Desktop, StartupInstaller.CreateTargetInfo(authenticator.FindEntry(ProfileComboBox.Text)))) {
+        System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString209() + ProfileComboBox.Text + StringDecoder.GetCachedString210(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
       } else {
-        System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString211() + AccountsComboBox.Text + StringDecoder.GetCachedString212(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+        System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString211() + ProfileComboBox.Text + StringDecoder.GetCachedString212(), StringDecoder.GetCachedString208(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
       }
     } catch (Exception ex) {
       System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString213() + ex.Message, StringDecoder.GetCachedString201(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
     }
   }
   private void OnOpenPathClicked(object sender, RoutedEventArgs e) {
-    InstallInfo entry = authenticator.FindEntry(AccountsComboBox.Text);
+    InstallInfo entry = authenticator.FindEntry(ProfileComboBox.Text);
     // Plain concatenation, so DataFolder and Folder must already carry their own separators.
-    string appdata_path = Settings.DataFolder + entry.Folder + StringDecoder.GetCachedString214();
-    if(System.IO.Directory.Exists(appdata_path) == true) {
+    string folder = Settings.DataFolder + entry.Folder + StringDecoder.GetCachedString214();
+    if(System.IO.Directory.Exists(folder) == true) {
       try {
         // Process.Start on a folder path opens it in the shell. Failures are shown to the user,
         // not rethrown.
-        System.Diagnostics.Process.Start(appdata_path);
+        System.Diagnostics.Process.Start(folder);
       } catch (Exception ex) {
         System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString215() + ex.Message, StringDecoder.GetCachedString216(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
       }

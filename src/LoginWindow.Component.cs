@@ -5,32 +5,32 @@ using MethodInvoker = System.Windows.Forms.MethodInvoker;
 
 public partial class LoginWindow : MainWindow
 {
-    public void RunWithArguments(string[] args, bool useDefault)
+    public void ShowProfiles(string[] names, bool useDefault)
     {
         // State travels on a fresh object because MethodInvoker takes no arguments; each call gets
         // its own.
         ItemsLoader loader = new ItemsLoader();
         loader.Owner = this;
-        loader.Values = args;
+        loader.Names = names;
         loader.UseDefault = useDefault;
         InvokeOnUiThread(new MethodInvoker(loader.Populate));
     }
 
-    public void RefreshStatus()
+    public void RequestClose()
     {
-        InvokeOnUiThread(new MethodInvoker(ResetState));
+        InvokeOnUiThread(new MethodInvoker(CloseWithoutConfirm));
     }
 
-    public void ResetForm()
+    public void RequestHide()
     {
         InvokeOnUiThread(new MethodInvoker(HideWindow));
     }
 
-    public void RunWithSender(object sender)
+    public void SetProgressSender(object sender)
     {
         DispatchContext context = new DispatchContext();
         context.Owner = this;
-        context.Value = sender;
+        context.Sender = sender;
         InvokeOnUiThread(new MethodInvoker(context.Assign));
     }
 
@@ -53,7 +53,7 @@ public partial class LoginWindow : MainWindow
         action.Invoke();
     }
 
-    internal CacheManager GetViewModel()
+    internal CacheManager GetAuthenticator()
     {
         return authenticator;
     }
@@ -95,41 +95,41 @@ public partial class LoginWindow : MainWindow
         RememberMeCheck = new CheckBox();
         MainPanel.Children.Add(RememberMeCheck);
 
-        AccountsComboBox = new ComboBox();
-        AccountsComboBox.SelectionChanged += OnProfileSelectionChanged;
-        MainPanel.Children.Add(AccountsComboBox);
+        ProfileComboBox = new ComboBox();
+        ProfileComboBox.SelectionChanged += OnProfileSelectionChanged;
+        MainPanel.Children.Add(ProfileComboBox);
 
-        LoginGrid = new Grid();
-        LoginGrid.ColumnDefinitions.Add(new ColumnDefinition());
-        LoginGrid.ColumnDefinitions.Add(new ColumnDefinition());
+        ProfileButtonsGrid = new Grid();
+        ProfileButtonsGrid.ColumnDefinitions.Add(new ColumnDefinition());
+        ProfileButtonsGrid.ColumnDefinitions.Add(new ColumnDefinition());
 
-        ConnectButton = new Button();
-        ConnectButton.Click += OnOpenPathClicked;
-        Grid.SetColumn(ConnectButton, 0);
-        LoginGrid.Children.Add(ConnectButton);
+        OpenFolderButton = new Button();
+        OpenFolderButton.Click += OnOpenPathClicked;
+        Grid.SetColumn(OpenFolderButton, 0);
+        ProfileButtonsGrid.Children.Add(OpenFolderButton);
 
-        CancelButton = new Button();
-        CancelButton.Click += OnSubmitClicked;
-        Grid.SetColumn(CancelButton, 1);
-        LoginGrid.Children.Add(CancelButton);
+        ShortcutButton = new Button();
+        ShortcutButton.Click += OnShortcutClicked;
+        Grid.SetColumn(ShortcutButton, 1);
+        ProfileButtonsGrid.Children.Add(ShortcutButton);
 
-        MainPanel.Children.Add(LoginGrid);
+        MainPanel.Children.Add(ProfileButtonsGrid);
 
         OptionsPanel = new StackPanel();
 
-        ShowPasswordCheck = new CheckBox();
-        OptionsPanel.Children.Add(ShowPasswordCheck);
+        DesktopCheck = new CheckBox();
+        OptionsPanel.Children.Add(DesktopCheck);
 
-        AutoLoginCheck = new CheckBox();
-        OptionsPanel.Children.Add(AutoLoginCheck);
+        StartMenuCheck = new CheckBox();
+        OptionsPanel.Children.Add(StartMenuCheck);
 
-        ConnectButton2 = new Button();
-        ConnectButton2.Click += LoginButton_Click;
-        OptionsPanel.Children.Add(ConnectButton2);
+        LoginButton = new Button();
+        LoginButton.Click += LoginButton_Click;
+        OptionsPanel.Children.Add(LoginButton);
 
-        HelpButton = new Button();
-        HelpButton.Click += OpenSettingsDialog;
-        OptionsPanel.Children.Add(HelpButton);
+        SettingsButton = new Button();
+        SettingsButton.Click += OpenSettingsDialog;
+        OptionsPanel.Children.Add(SettingsButton);
 
         HelpLink = new Hyperlink();
         HelpLink.RequestNavigate += OnRequestNavigate;
@@ -143,8 +143,8 @@ public partial class LoginWindow : MainWindow
 
         ProgressGrid = new Grid();
 
-        ErrorLabel = new Label();
-        ProgressGrid.Children.Add(ErrorLabel);
+        ProgressLabel = new Label();
+        ProgressGrid.Children.Add(ProgressLabel);
 
         LoadingBar = new ProgressBar();
         ProgressGrid.Children.Add(LoadingBar);

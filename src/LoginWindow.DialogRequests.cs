@@ -5,9 +5,9 @@ public partial class LoginWindow : MainWindow {
         {
             // The footer changes only if the sender that queued this text is still the expected
             // one, so a stale request cannot overwrite a newer label.
-            if (Owner.IsSenderExpected(Data))
+            if (Owner.IsSenderExpected(Sender))
             {
-                Owner.FooterText.Text = Label;
+                Owner.FooterText.Text = Text;
             }
         }
     }
@@ -19,7 +19,7 @@ public partial class LoginWindow : MainWindow {
         public System.Windows.Forms.MessageBoxButtons Buttons;
         public System.Windows.Forms.MessageBoxIcon Icon;
 
-        internal System.Windows.Forms.DialogResult Show2()
+        internal System.Windows.Forms.DialogResult Show()
         {
             return System.Windows.Forms.MessageBox.Show(Message, Caption, Buttons, Icon);
         }
@@ -28,21 +28,21 @@ public partial class LoginWindow : MainWindow {
     private sealed class ItemsLoader
     {
         public LoginWindow Owner;
-        public string[] Values;
+        public string[] Names;
         public bool UseDefault;
 
         internal void Populate()
         {
             // The profile lookup reads the combo box text before Items.Clear runs, so it sees the
             // entry typed or selected before the reload.
-            InstallInfo? info = Owner.authenticator.kr(Owner.AccountsComboBox.Text);
+            InstallInfo? info = Owner.authenticator.FindProfile(Owner.ProfileComboBox.Text);
             string folder = info.HasValue ? info.GetValueOrDefault().Folder : null;
-            Owner.AccountsComboBox.Items.Clear();
-            string[] values = Values;
+            Owner.ProfileComboBox.Items.Clear();
+            string[] values = Names;
             for (int index = 0; index < values.Length; index++)
             {
                 string value = values[index];
-                Owner.AccountsComboBox.Items.Add((object)value);
+                Owner.ProfileComboBox.Items.Add((object)value);
             }
             // UseDefault picks the looked-up profile's folder, which is null when the lookup finds
             // nothing.
@@ -54,12 +54,12 @@ public partial class LoginWindow : MainWindow {
     private sealed class DispatchContext
     {
         public LoginWindow Owner;
-        public object Value;
+        public object Sender;
 
         internal void Assign()
         {
             // Later footer updates compare their sender against this value.
-            Owner.expectedSender = Value;
+            Owner.expectedSender = Sender;
         }
     }
 }

@@ -10,10 +10,10 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
 		fadeAnimation.From = 0.0;
 		fadeAnimation.To = 1.0;
 		fadeAnimation.Duration = TimeSpan.FromMilliseconds(100.0);
-		// UpdateProgressState runs only after the 100 ms fade from 0 to 1 finishes.
-		fadeAnimation.Completed += UpdateProgressState;
+		// OnFadeCompleted runs only after the 100 ms fade from 0 to 1 finishes.
+		fadeAnimation.Completed += OnFadeCompleted;
 	}
-	public void ShowPageMessage(string content)
+	public void ShowStatus(string content)
 	{
 		PageRequest request = new PageRequest();
 		request.Owner = this;
@@ -28,51 +28,48 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
 		// false.
 		ShowMessageWithOptions(content, DebugMode == true, 0);
 	}
-	public void ShowMessageDelayed(string content, int row)
+	public void ShowMessageWithMaximum(string content, int maximum)
 	{
-		ShowMessageWithOptions(content, DebugMode == true, row);
+		ShowMessageWithOptions(content, DebugMode == true, maximum);
 	}
-	public void ShowMessageWithOptions(string content, bool SupplyCodeInfo, int row)
+	public void ShowMessageWithOptions(string content, bool isIndeterminate, int maximum)
 	{
 		MessageRequest request = new MessageRequest();
 		request.Owner = this;
 		request.Content = content;
-		request.Maximum = row;
-		request.IsIndeterminate = SupplyCodeInfo;
+		request.Maximum = maximum;
+		request.IsIndeterminate = isIndeterminate;
 		InvokeOnUiThread(new WF.MethodInvoker(request.ApplyState));
 	}
-	public void WriteHeader(int row, object object1 = null)
+	public void ShowProgress(int progress, object sender = null)
 	{
 		ActionRequest request = new ActionRequest();
 		request.Owner = this;
-		request.Item = object1;
-		request.Progress = row;
+		request.Sender = sender;
+		request.Progress = progress;
 		InvokeOnUiThread(new WF.MethodInvoker(request.ApplyProgress));
 	}
-	public void WriteNowProgress(string content, object object1 = null)
+	public void ShowProgressText(string text, object sender = null)
 	{
 		NamedActionRequest request = new NamedActionRequest();
 		request.Owner = this;
-		request.Data = object1;
-		request.Label = content;
+		request.Sender = sender;
+		request.Text = text;
 		InvokeOnUiThread(new WF.MethodInvoker(request.ApplyText));
 	}
-	/// <summary>
-	/// Excepiton becomes the dialog message and StackTrace its caption.
-	/// </summary>
-	public WF.DialogResult ShowConfirmation(string Excepiton, string StackTrace, WF.MessageBoxButtons Button, WF.MessageBoxIcon icon)
+	public WF.DialogResult ShowConfirmation(string message, string caption, WF.MessageBoxButtons buttons, WF.MessageBoxIcon icon)
 	{
 		ConfirmRequest request = new ConfirmRequest();
-		request.Message = Excepiton;
-		request.Caption = StackTrace;
-		request.Buttons = Button;
+		request.Message = message;
+		request.Caption = caption;
+		request.Buttons = buttons;
 		request.Icon = icon;
 		// Dispatcher.Invoke is synchronous, so the calling thread waits here until the user closes
-		// the dialog; the empty argument array matches Show2 taking no parameters.
-		return (WF.DialogResult)Dispatcher.Invoke(new Func<WF.DialogResult>(request.Show2), new object[0]);
+		// the dialog; the empty argument array matches Show taking no parameters.
+		return (WF.DialogResult)Dispatcher.Invoke(new Func<WF.DialogResult>(request.Show), new object[0]);
 	}
-	public void InvokeUiUpdate()
+	public void RequestShow()
 	{
-		InvokeOnUiThread(new WF.MethodInvoker(RefreshContent));
+		InvokeOnUiThread(new WF.MethodInvoker(ShowWindow));
 	}
 }

@@ -42,7 +42,7 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
     {
         // Throws InvalidCastException if the worker is given any state other than a LoginRequest.
         LoginRequest request = ((LoginRequest)(state));
-        authenticator.RunDispatch(request.Key, request.Value, request.Source, request.Target);
+        authenticator.SignInAndPlay(request.User, request.Password, request.Profile, request.Flags);
         // Throttling runs after the request on the worker thread, so the wait never blocks the
         // window.
         ThrottleAttempts();
@@ -50,10 +50,10 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
 
     void ThrottleAttempts()
     {
-        if ((elapsedMilliseconds > Module.bu<int>(3445972705u)))
+        if ((throttleMilliseconds > Module.bu<int>(3445972705u)))
         {
             int timeout;
-            if ((elapsedMilliseconds > Module.br<int>(2801290247u)))
+            if ((throttleMilliseconds > Module.br<int>(2801290247u)))
             {
                 timeout = Module.bx<int>(3111309299u);
             }
@@ -77,7 +77,7 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
         lastAttemptTime = System.DateTime.Now;
         // The count grows on every attempt, so later attempts pass the thresholds above and wait
         // longer.
-        elapsedMilliseconds += Module.br<int>(3515885387u);
+        throttleMilliseconds += Module.br<int>(3515885387u);
     }
 
     OptionFlags GetOptionFlags()
@@ -90,11 +90,11 @@ public partial class LoginWindow : MainWindow, System.Windows.Markup.IComponentC
         OptionFlags flags = ((OptionFlags)(Module.bs<int>(991015877u)));
         // IsChecked is a nullable bool, so an undetermined box never equals either value and adds
         // no flag.
-        if ((ShowPasswordCheck.IsChecked == (Module.bt<int>(590717188u) != 0)))
+        if ((DesktopCheck.IsChecked == (Module.bt<int>(590717188u) != 0)))
         {
             flags = ((OptionFlags)(((int)(flags)) | Module.cb<int>(329452183u)));
         }
-        if ((AutoLoginCheck.IsChecked == (Module.ca<int>(4281093034u) != 0)))
+        if ((StartMenuCheck.IsChecked == (Module.ca<int>(4281093034u) != 0)))
         {
             flags = ((OptionFlags)(((int)(flags)) | Module.cb<int>(2638089142u)));
         }

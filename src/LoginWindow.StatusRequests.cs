@@ -4,7 +4,7 @@ using System.Windows.Markup;
 
 public partial class LoginWindow : MainWindow, IComponentConnector
 {
-    private void UpdateProgressState(object sender, EventArgs e)
+    private void OnFadeCompleted(object sender, EventArgs e)
     {
         // Only switch the bar to determinate while the window is idle.
         if (!isBusy)
@@ -13,12 +13,12 @@ public partial class LoginWindow : MainWindow, IComponentConnector
         }
     }
 
-    private void RefreshContent()
+    private void ShowWindow()
     {
-        ResetView();
+        Show();
     }
 
-    private void ResetState()
+    private void CloseWithoutConfirm()
     {
         // Set before Close so closing skips the confirmation step.
         bypassConfirm = true;
@@ -32,16 +32,16 @@ public partial class LoginWindow : MainWindow, IComponentConnector
 
     private class LoginRequest
     {
-        public string Key;
-        public string Value;
-        public InstallInfo Source;
-        public OptionFlags Target;
-        public LoginRequest(string key, string value, InstallInfo source, OptionFlags target)
+        public string User;
+        public string Password;
+        public InstallInfo Profile;
+        public OptionFlags Flags;
+        public LoginRequest(string user, string password, InstallInfo profile, OptionFlags flags)
         {
-            Key = key;
-            Value = value;
-            Source = source;
-            Target = target;
+            User = user;
+            Password = password;
+            Profile = profile;
+            Flags = flags;
         }
     }
 
@@ -81,7 +81,7 @@ public partial class LoginWindow : MainWindow, IComponentConnector
             bool wasBusy = Owner.isBusy;
             // A null Content means idle; any non-null string, even empty, counts as busy.
             Owner.isBusy = Content != null;
-            Owner.ErrorLabel.Content = Content;
+            Owner.ProgressLabel.Content = Content;
             Owner.LoadingBar.Maximum = Maximum;
             Owner.LoadingBar.IsIndeterminate = IsIndeterminate;
             Owner.LoadingBar.Value = 0;
@@ -105,11 +105,11 @@ public partial class LoginWindow : MainWindow, IComponentConnector
                 Owner.expectedSender = null;
                 if (!Owner.isConnecting)
                 {
-                    Owner.accessPolicy.Clear();
+                    Owner.folderCache.Clear();
                 }
                 if (!Owner.isClosing)
                 {
-                    Owner.ShowPageMessage(null);
+                    Owner.ShowStatus(null);
                 }
             }
             Owner.RefreshControls();
@@ -119,13 +119,13 @@ public partial class LoginWindow : MainWindow, IComponentConnector
     private sealed class ActionRequest
     {
         public LoginWindow Owner;
-        public object Item;
+        public object Sender;
         public int Progress;
 
         internal void ApplyProgress()
         {
             // Progress from any source other than the expected sender is discarded.
-            if (Owner.IsSenderExpected(Item))
+            if (Owner.IsSenderExpected(Sender))
             {
                 Owner.LoadingBar.Value = Progress;
             }
@@ -135,7 +135,7 @@ public partial class LoginWindow : MainWindow, IComponentConnector
     private sealed partial class NamedActionRequest
     {
         public LoginWindow Owner;
-        public object Data;
-        public string Label;
+        public object Sender;
+        public string Text;
     }
 }

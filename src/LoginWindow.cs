@@ -17,24 +17,24 @@ public partial class LoginWindow : MainWindow, IDialogService
     private Hyperlink ForgotPasswordLink;
     private TextBlock ErrorText;
     private CheckBox RememberMeCheck;
-    private ComboBox AccountsComboBox;
-    private Grid LoginGrid;
-    private Button ConnectButton;
-    private Button CancelButton;
+    private ComboBox ProfileComboBox;
+    private Grid ProfileButtonsGrid;
+    private Button OpenFolderButton;
+    private Button ShortcutButton;
     private StackPanel OptionsPanel;
-    private CheckBox ShowPasswordCheck;
-    private CheckBox AutoLoginCheck;
-    private Button ConnectButton2;
-    private Button HelpButton;
+    private CheckBox DesktopCheck;
+    private CheckBox StartMenuCheck;
+    private Button LoginButton;
+    private Button SettingsButton;
     private Hyperlink HelpLink;
     private Grid ProgressGrid;
-    private Label ErrorLabel;
+    private Label ProgressLabel;
     private ProgressBar LoadingBar;
     private TextBlock FooterText;
 
     private CacheManager authenticator;
     // Whether each profile's folder exists, until work ends.
-    private BoolCache accessPolicy = new BoolCache();
+    private BoolCache folderCache = new BoolCache();
     // Only progress from this sender is shown.
     private object expectedSender;
     private bool isBusy;
@@ -42,7 +42,7 @@ public partial class LoginWindow : MainWindow, IDialogService
     private bool isConnecting;
     private bool bypassConfirm;
     private bool isComponentLoaded;
-    private int elapsedMilliseconds;
+    private int throttleMilliseconds;
     private DateTime lastAttemptTime;
     private DoubleAnimation fadeAnimation;
     private bool? DebugMode;
@@ -80,7 +80,7 @@ public partial class LoginWindow : MainWindow, IDialogService
         {
             return;
         }
-        ThreadPool.QueueUserWorkItem(DispatchLogin, new LoginRequest(UserNameBox.Text, PasswordInput.Password, authenticator.FindEntry(AccountsComboBox.Text), GetOptionFlags()));
+        ThreadPool.QueueUserWorkItem(DispatchLogin, new LoginRequest(UserNameBox.Text, PasswordInput.Password, authenticator.FindEntry(ProfileComboBox.Text), GetOptionFlags()));
     }
 
     private void OpenSettingsDialog(object sender, RoutedEventArgs e)
@@ -107,7 +107,7 @@ public partial class LoginWindow : MainWindow, IDialogService
     {
         UserSettings settings = UserSettings.GetInstance();
         settings.UserName = UserNameBox.Text;
-        InstallInfo? info = authenticator.kr(AccountsComboBox.Text);
+        InstallInfo? info = authenticator.FindProfile(ProfileComboBox.Text);
         if (info.HasValue)
         {
             settings.Mode = info.Value.Folder;
@@ -123,8 +123,8 @@ public partial class LoginWindow : MainWindow, IDialogService
 
     private void SelectProfile(string folder)
     {
-        InstallInfo info = authenticator.kz().FirstOrDefault(entry => entry.Folder == folder && AccountsComboBox.Items.Contains(entry.Name));
-        AccountsComboBox.SelectedItem = info.Name;
+        InstallInfo info = authenticator.GetProfiles().FirstOrDefault(entry => entry.Folder == folder && ProfileComboBox.Items.Contains(entry.Name));
+        ProfileComboBox.SelectedItem = info.Name;
     }
 
     /// <summary>
@@ -132,15 +132,10 @@ public partial class LoginWindow : MainWindow, IDialogService
     /// </summary>
     private void RefreshControls()
     {
-        InstallInfo? info = authenticator.kr(AccountsComboBox.SelectedItem as string);
-        ConnectButton2.IsEnabled = info.HasValue;
-        CancelButton.IsEnabled = info.HasValue;
-        ConnectButton.IsEnabled = info.HasValue && accessPolicy.GetOrCompute(info.Value);
-    }
-
-    private void ResetView()
-    {
-        Show();
+        InstallInfo? info = authenticator.FindProfile(ProfileComboBox.SelectedItem as string);
+        LoginButton.IsEnabled = info.HasValue;
+        ShortcutButton.IsEnabled = info.HasValue;
+        OpenFolderButton.IsEnabled = info.HasValue && folderCache.GetOrCompute(info.Value);
     }
 
     private void OnUserNameChanged(object sender, TextChangedEventArgs e)

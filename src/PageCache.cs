@@ -81,7 +81,7 @@ internal class PageCache
 			DownloadEntry entry = entries[path];
 			// Raises only when the computed hash differs from the stored value and the file still
 			// exists, so a deleted file or the old name in a rename never raises.
-			if (File.Exists(path) && entry.LocalPath != AesEncryptor.ComputeFileHash(entry.Server, path))
+			if (File.Exists(path) && entry.Hash != AesEncryptor.ComputeFileHash(entry.HashType, path))
 			{
 				failed = true;
 				PageChangedHandler handler = PageChanged;

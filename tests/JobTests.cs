@@ -20,16 +20,16 @@ internal class FakeDialog : IDialogService
         lock (Calls) Calls.Add(call);
     }
 
-    public void ShowPageMessage(string content) { Record("ShowPageMessage"); }
+    public void ShowStatus(string content) { Record("ShowStatus"); }
     public void ShowMessage(string content) { Record(content == null ? "Idle" : "Busy"); }
-    public void ShowMessageDelayed(string content, int row) { Record("Busy " + row); }
-    public void WriteHeader(int row, object object1 = null) { Record("WriteHeader " + row); }
-    public void WriteNowProgress(string content, object object1 = null) { Record("WriteNowProgress"); }
-    public void RunWithArguments(string[] args, bool useDefault) { Record("RunWithArguments " + string.Join(",", args)); }
-    public void RunWithSender(object sender) { Record("RunWithSender"); }
-    public void ResetForm() { Record("ResetForm"); }
-    public void RefreshStatus() { Record("RefreshStatus"); }
-    public void InvokeUiUpdate() { Record("InvokeUiUpdate"); }
+    public void ShowMessageWithMaximum(string content, int maximum) { Record("Busy " + maximum); }
+    public void ShowProgress(int progress, object sender = null) { Record("ShowProgress " + progress); }
+    public void ShowProgressText(string text, object sender = null) { Record("ShowProgressText"); }
+    public void ShowProfiles(string[] names, bool useDefault) { Record("ShowProfiles " + string.Join(",", names)); }
+    public void SetProgressSender(object sender) { Record("SetProgressSender"); }
+    public void RequestHide() { Record("RequestHide"); }
+    public void RequestClose() { Record("RequestClose"); }
+    public void RequestShow() { Record("RequestShow"); }
 
     public DialogResult ShowConfirmation(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
     {
@@ -96,7 +96,7 @@ public class JobTests : IDisposable
     [Fact]
     public void StartLoadsTheProfilesAndHandsTheirNamesToTheWindow()
     {
-        Assert.Contains("RunWithArguments Demo", dialog.Calls);
+        Assert.Contains("ShowProfiles Demo", dialog.Calls);
         Assert.Equal("demo" + Path.DirectorySeparatorChar, manager.FindEntry("Demo").Folder);
         Assert.Equal("Idle", dialog.Calls.Last());
     }
@@ -107,19 +107,19 @@ public class JobTests : IDisposable
         string folder = Settings.DataFolder + "demo" + Path.DirectorySeparatorChar;
         Directory.CreateDirectory(folder);
         File.WriteAllText(folder + "game.jar", "stale");
-        manager.RunDispatch("alice", "secret", manager.FindEntry("Demo"), 0);
+        manager.SignInAndPlay("alice", "secret", manager.FindEntry("Demo"), 0);
         Assert.Equal(File.ReadAllText(Path.Combine(Stubs, "data", "demo", "game.jar")), File.ReadAllText(folder + "game.jar"));
         Assert.True(File.Exists(Path.Combine(folder, "String100", "options.txt")));
-        Assert.Contains("WriteHeader 100", dialog.Calls);
+        Assert.Contains("ShowProgress 100", dialog.Calls);
         Assert.Equal(new string[] { "-Xmx" + UserSettings.GetInstance().Level * 1024 + "M", "-jar", "game.jar", "alice", tokens.Single() }, File.ReadAllLines(folder + "game-args.txt"));
-        List<string> after = dialog.Calls.SkipWhile(call => call != "ResetForm").ToList();
-        Assert.Equal(new string[] { "ResetForm", UserSettings.GetInstance().Hidden ? "RefreshStatus" : "InvokeUiUpdate", "Idle" }, after);
+        List<string> after = dialog.Calls.SkipWhile(call => call != "RequestHide").ToList();
+        Assert.Equal(new string[] { "RequestHide", UserSettings.GetInstance().Hidden ? "RequestClose" : "RequestShow", "Idle" }, after);
     }
 
     [Fact]
     public void ARefusedSignInIsReportedAndNoGameStarts()
     {
-        manager.RunDispatch("alice", "", manager.FindEntry("Demo"), 0);
+        manager.SignInAndPlay("alice", "", manager.FindEntry("Demo"), 0);
         Assert.Contains(dialog.Calls, call => call.StartsWith("ShowConfirmation Error") && call.Contains("403"));
         Assert.False(Directory.Exists(Settings.DataFolder + "demo"));
         Assert.Equal("Idle", dialog.Calls.Last());
