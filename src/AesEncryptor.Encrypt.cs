@@ -8,7 +8,7 @@ internal sealed partial class AesEncryptor
 {
   public static byte[] Encrypt(byte[] data, byte[] key, byte[] iv)
   {
-    byte[] result = (byte[]) null;
+    byte[] result = null;
     RijndaelManaged rijndael = new RijndaelManaged();
     // Mode and padding come from Module.bx and Module.bv; key and iv lengths must suit
     // RijndaelManaged or CreateEncryptor throws.
@@ -20,7 +20,7 @@ internal sealed partial class AesEncryptor
       MemoryStream stream = new MemoryStream();
       try
       {
-        CryptoStream cryptoStream = new CryptoStream((Stream) stream, encryptor, CryptoStreamMode.Write);
+        CryptoStream cryptoStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
         try
         {
           cryptoStream.Write(data, 0, data.Length);
@@ -34,13 +34,13 @@ internal sealed partial class AesEncryptor
         finally
         {
           if (cryptoStream != null)
-            ((IDisposable) cryptoStream).Dispose();
+            cryptoStream.Dispose();
         }
       }
       finally
       {
         if (stream != null)
-          ((IDisposable) stream).Dispose();
+          stream.Dispose();
       }
     }
     finally

@@ -40,7 +40,7 @@ internal sealed partial class AesEncryptor
 				{
 					if (cryptoStream != null)
 					{
-						((IDisposable)cryptoStream).Dispose();
+						cryptoStream.Dispose();
 					}
 				}
 			}
@@ -48,7 +48,7 @@ internal sealed partial class AesEncryptor
 			{
 				if (memoryStream != null)
 				{
-					((IDisposable)memoryStream).Dispose();
+					memoryStream.Dispose();
 				}
 			}
 		}
@@ -75,7 +75,7 @@ internal sealed partial class AesEncryptor
 		{
 			if (deflateStream != null)
 			{
-				((IDisposable)deflateStream).Dispose();
+				deflateStream.Dispose();
 			}
 		}
 		// ToArray still works after the deflate stream has closed the memory stream, and disposing

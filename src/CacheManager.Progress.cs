@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Web;
 using System.Net;
 using System.Threading;
 
@@ -10,7 +9,6 @@ internal sealed partial class CacheManager
 {
     public bool ValidateInstallation()
     {
-        bool result;
         string contents = string.Empty;
         // Any failure while reading the argument is ignored so the cache file check still runs.
         try
@@ -18,8 +16,7 @@ internal sealed partial class CacheManager
             contents = ArgumentParser.GetArgumentValue(StringDecoder.GetCachedString121());
             if (contents == StringDecoder.GetCachedString123() || contents == StringDecoder.GetCachedString122())
             {
-                result = true;
-                return result;
+                return true;
             }
         }
         catch
@@ -29,8 +26,7 @@ internal sealed partial class CacheManager
         {
             if (File.Exists(GetCacheFilePath()))
             {
-                result = true;
-                return result;
+                return true;
             }
         }
         catch
@@ -87,16 +83,16 @@ internal sealed partial class CacheManager
     private class ByteProgressHandler
     {
         public double Scale;
-        public CacheManager.BatchDownloadHandler Parent;
+        public BatchDownloadHandler Parent;
         public void OnByteProgress(object sender, DownloadProgressChangedEventArgs e)
         {
             // The sum is capped at TotalBytes, so the label never shows more received than the
             // batch total, even if a file reports more bytes than expected.
-            long num = Math.Min(this.Parent.BaseOffset + e.BytesReceived, this.Parent.TotalBytes);
-            this.Parent.Context.Owner.dialogService.ShowProgressText(string.Format(StringDecoder.GetCachedString189(), num * this.Scale, this.Parent.TotalBytes * this.Scale), this.Parent.Tag);
+            long received = Math.Min(this.Parent.BaseOffset + e.BytesReceived, this.Parent.TotalBytes);
+            this.Parent.Context.Owner.dialogService.ShowProgressText(string.Format(StringDecoder.GetCachedString189(), received * this.Scale, this.Parent.TotalBytes * this.Scale), this.Parent.Tag);
             // Percent of the whole batch, e.g. 300 of 1200 bytes gives 25. A TotalBytes of zero
             // makes the division yield NaN or infinity before rounding and casting.
-            this.Parent.Context.Owner.dialogService.ShowProgress((int)Math.Round((double)num / (double)this.Parent.TotalBytes * 100.0), this.Parent.Tag);
+            this.Parent.Context.Owner.dialogService.ShowProgress((int)Math.Round((double)received / this.Parent.TotalBytes * 100.0), this.Parent.Tag);
         }
     }
 }

@@ -60,7 +60,7 @@ public partial class CleanupWindow : MainWindow
     {
         // Integer division truncates to whole levels. For example, 3500 MB saves as level 3, and
         // anything under 1024 MB saves as level 0.
-        loginWindow.ApplySettings((int)(MemorySlider.Value / (double)MegabytesPerLevel), VerboseCheckBox.IsChecked.Value, LockedCheckBox.IsChecked.Value, HiddenCheckBox.IsChecked.Value);
+        loginWindow.ApplySettings((int)(MemorySlider.Value / MegabytesPerLevel), VerboseCheckBox.IsChecked.Value, LockedCheckBox.IsChecked.Value, HiddenCheckBox.IsChecked.Value);
     }
 
     private void MarkChanged()
@@ -156,10 +156,8 @@ public partial class CleanupWindow : MainWindow
             StartupInstaller.InstallShortcut();
             StartupInstaller.CreateShortcuts(flags, StartupInstaller.CreateDefaultInfo());
             StringBuilder summary = new StringBuilder();
-            InstallInfo[] infos = loginWindow.GetAuthenticator().GetProfiles();
-            for (int i = 0; i < infos.Length; i++)
+            foreach (InstallInfo info in loginWindow.GetAuthenticator().GetProfiles())
             {
-                InstallInfo info = infos[i];
                 // Installs whose folder is missing are skipped and left out of the summary.
                 if (!info.FolderExists())
                 {
@@ -215,9 +213,8 @@ public partial class CleanupWindow : MainWindow
         {
             // An exception stops the loop. Folders already deleted stay deleted, and the rest are
             // left in place.
-            for (int i = 0; i < folders.Length; i++)
+            foreach (string folder in folders)
             {
-                string folder = folders[i];
                 if (Directory.Exists(folder))
                 {
                     // Recursive delete, which removes everything inside the folder.

@@ -1,7 +1,4 @@
 using System.IO;
-using System.Security.Cryptography;
-using System.Web;
-using System.Net.NetworkInformation;
 
 internal struct InstallInfo
 {

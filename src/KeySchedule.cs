@@ -13,10 +13,8 @@ internal class KeySchedule {
     }
 
     private void LoadDefaults() {
-        byte[] buffer = CreateKeyPlaceholder();
-        KeyBytes = buffer;
-        buffer = CreateIvPlaceholder();
-        IvBytes = buffer;
+        KeyBytes = CreateKeyPlaceholder();
+        IvBytes = CreateIvPlaceholder();
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ public partial class LoginWindow : MainWindow {
   /// before CollectForm, so the form is stored only when the window really closes.
   /// </summary>
   private void OnWindowClosing(object sender, CancelEventArgs e) {
-    if(bypassConfirm == false && isBusy == true) {
+    if(!bypassConfirm && isBusy) {
       if(System.Windows.Forms.MessageBox.Show(StringDecoder.GetCachedString220(), StringDecoder.GetCachedString221(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.No) {    // 終了ボタンが押されたとき終了を取り消しCancelプロパティをTrueにする。
         e.Cancel = true;
         return;
@@ -40,7 +40,7 @@ public partial class LoginWindow : MainWindow {
     InstallInfo entry = authenticator.FindEntry(ProfileComboBox.Text);
     // Plain concatenation, so DataFolder and Folder must already carry their own separators.
     string folder = Settings.DataFolder + entry.Folder + StringDecoder.GetCachedString214();
-    if(System.IO.Directory.Exists(folder) == true) {
+    if(System.IO.Directory.Exists(folder)) {
       try {
         // Process.Start on a folder path opens it in the shell. Failures are shown to the user,
         // not rethrown.

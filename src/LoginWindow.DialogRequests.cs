@@ -38,11 +38,9 @@ public partial class LoginWindow : MainWindow {
             InstallInfo? info = Owner.authenticator.FindProfile(Owner.ProfileComboBox.Text);
             string folder = info.HasValue ? info.GetValueOrDefault().Folder : null;
             Owner.ProfileComboBox.Items.Clear();
-            string[] values = Names;
-            for (int index = 0; index < values.Length; index++)
+            foreach (string name in Names)
             {
-                string value = values[index];
-                Owner.ProfileComboBox.Items.Add((object)value);
+                Owner.ProfileComboBox.Items.Add(name);
             }
             // UseDefault picks the looked-up profile's folder, which is null when the lookup finds
             // nothing.

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using Microsoft.CSharp;
-using Microsoft.VisualBasic;
 internal class PageCache
 {
 	public delegate void PageChangedHandler(object sender);
@@ -68,8 +65,7 @@ internal class PageCache
 	private void OnError(object sender, ErrorEventArgs e)
 	{
 		failed = true;
-		PageChangedHandler handler = PageChanged;
-		handler?.Invoke(this);
+		PageChanged?.Invoke(this);
 	}
 
 	private void CheckFile(string path)
@@ -84,8 +80,7 @@ internal class PageCache
 			if (File.Exists(path) && entry.Hash != AesEncryptor.ComputeFileHash(entry.HashType, path))
 			{
 				failed = true;
-				PageChangedHandler handler = PageChanged;
-				handler?.Invoke(this);
+				PageChanged?.Invoke(this);
 			}
 		}
 	}
