@@ -69,7 +69,7 @@ internal sealed partial class CacheManager
         public ContextState Context;
         public void OnBatchProgress(object sender, DownloadProgressChangedEventArgs e)
         {
-            // Header counts 100 per finished file plus the current file's percent, so the third
+            // Progress counts 100 per finished file plus the current file's percent, so the third
             // file at 40% gives 240.
             this.Context.Owner.dialogService.ShowProgress(this.FileIndex * 100 + e.ProgressPercentage, this.Tag);
             // Capped at the entry count so the shown file number never passes the total.
