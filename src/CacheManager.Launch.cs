@@ -112,9 +112,11 @@ internal sealed partial class CacheManager
 			string folder = Settings.DataFolder + info.Folder;
 			Dictionary<string, DownloadEntry> entries = ReadManifest(info, folder);
 			Func<KeyValuePair<string, DownloadEntry>, bool> isStale = entry => AesEncryptor.ComputeFileHash(entry.Value.HashType, entry.Key) != entry.Value.Hash;
-			DownloadEntries(entries.Where(isStale).ToList());
-			// Every file is checked again once the downloads are done.
-			KeyValuePair<string, DownloadEntry> mismatch = entries.FirstOrDefault(isStale);
+			List<KeyValuePair<string, DownloadEntry>> stale = entries.Where(isStale).ToList();
+			DownloadEntries(stale);
+			// Each downloaded file is checked again once the downloads are done; the others have
+			// just matched.
+			KeyValuePair<string, DownloadEntry> mismatch = stale.FirstOrDefault(isStale);
 			if (mismatch.Key != null)
 			{
 				throw new HashException(mismatch.Key);
